@@ -8,8 +8,6 @@ using SRVLAdapterVLab;
 using AgentAttributeInCSharp;
 using ASEInteractive;
 using ASEVLabGameMgr;
-using ASEVLabGameMgr.UI;
-using ASEVLabGameMgr.InputKeyWork;
 
 
 namespace AgentSystemExtension

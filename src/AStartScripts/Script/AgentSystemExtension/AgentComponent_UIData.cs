@@ -11,7 +11,6 @@ using LitJson;
 using RalvoRo.VLabDataManager;
 using NLua;
 using ASEVLabGameMgr;
-using Tomato;
 using SRVLAdapterVLab;
 using SRInputInteractiveLib;
 using SRInputDeviceLib;
