@@ -20,6 +20,9 @@ namespace AgentSystemExtension
 {
     public class AgentComponent_UIData : AgentComponentBase
     {
+        private readonly List<KeyValuePair<LuaFunction, Action<string>>> m_DoubleClickLabObjActions = new List<KeyValuePair<LuaFunction, Action<string>>>();
+        private readonly List<KeyValuePair<LuaFunction, Action<string>>> m_LockButtonActions = new List<KeyValuePair<LuaFunction, Action<string>>>();
+
         [AgentAttriInFunction()]
         public void BindClickInteractive(ulong id, string objpath, Action<Vector2, Vector3> callback)
         {
@@ -581,19 +584,15 @@ namespace AgentSystemExtension
 
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
             uiAction.AddListenerDoubleClickLabObj(OnDoubleClickLabObjAction);
+            m_DoubleClickLabObjActions.Add(new KeyValuePair<LuaFunction, Action<string>>(callback, OnDoubleClickLabObjAction));
         }
 
         [AgentAttriInFunction()]
         public void RemoveListenerDoubleClickLabObj(LuaFunction callback)
         {
-            Action<string> OnDoubleClickLabObjAction = (string entityId) =>
-            {
-                if (callback != null)
-                {
-                    callback.Call(entityId);
-                }
-                return;
-            };
+            var added = m_DoubleClickLabObjActions.Find(x => Equals(x.Key, callback));
+            m_DoubleClickLabObjActions.Remove(added);
+            Action<string> OnDoubleClickLabObjAction = added.Value;
 
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
             uiAction.RemoveListenerDoubleClickLabObj(OnDoubleClickLabObjAction);
@@ -617,18 +616,14 @@ namespace AgentSystemExtension
 
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
             uiAction.AddListenerOnLockButtonClick(OnLockButtonAction);
+            m_LockButtonActions.Add(new KeyValuePair<LuaFunction, Action<string>>(callback, OnLockButtonAction));
         }
         [AgentAttriInFunction()]
         public void RemoveListenerOnLockButtonClick(LuaFunction callback)
         {
-            Action<string> OnLockButtonAction = (string entityId) =>
-            {
-                if (callback != null)
-                {
-                    callback.Call(entityId);
-                }
-                return;
-            };
+            var added = m_LockButtonActions.Find(x => Equals(x.Key, callback));
+            m_LockButtonActions.Remove(added);
+            Action<string> OnLockButtonAction = added.Value;
 
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
             uiAction.RemoveListenerOnLockButtonClick(OnLockButtonAction);
