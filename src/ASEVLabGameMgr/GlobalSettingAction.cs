@@ -105,7 +105,7 @@ namespace ASEVLabGameMgr
         {
             get
             {
-                var commonCore = Autofac.ResolutionExtensions.Resolve<IVLabCommon>(DependencyInjection.Container);
+                var commonCore = DependencyInjection.Container.Resolve<IVLabCommon>();
                 if (commonCore != null)
                     return (int)commonCore.ApplicationType;
                 return 1;
@@ -115,7 +115,7 @@ namespace ASEVLabGameMgr
         {
             get
             {
-                var commonCore = Autofac.ResolutionExtensions.Resolve<IVLabCommon>(DependencyInjection.Container);
+                var commonCore = DependencyInjection.Container.Resolve<IVLabCommon>();
                 if (commonCore != null)
                     return (int)commonCore.UnityStandaloneType;
                 return 5;

@@ -124,18 +124,16 @@ namespace ASEVLabGameMgr
         {
             string sendkey = "LabObjectShowReadingItemChanged";
             var boolData = new LabObjectBoolData();
-            ((LabObjectInfoData)boolData).id = entityId;
-            object data = boolData;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            boolData.id = entityId;
+            this.SendMsgLabObjectInfo(sendkey, boolData);
         }
 
         public void OnShowCustomItemChanged(string entityId)
         {
             string sendkey = "LabObjectShowCustomItemChanged";
             var boolData = new LabObjectBoolData();
-            ((LabObjectInfoData)boolData).id = entityId;
-            object data = boolData;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            boolData.id = entityId;
+            this.SendMsgLabObjectInfo(sendkey, boolData);
         }
 
         public void SendDeleteLabObj(string[] ids)
@@ -160,9 +158,8 @@ namespace ASEVLabGameMgr
             {
                 isTrue = state,
             };
-            ((LabObjectInfoData)boolData).id = entityID;
-            object data = boolData;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            boolData.id = entityID;
+            this.SendMsgLabObjectInfo(sendkey, boolData);
         }
 
         public void SendReadingItemPosResetMsg(string entityID)
@@ -178,14 +175,12 @@ namespace ASEVLabGameMgr
                 entityId = entityId,
                 isCanObserve = isCanObserve
             };
-            object data = uiSenderData;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            this.SendMsgLabObjectInfo(sendkey, uiSenderData);
         }
         public void OnObserveCameraChange(string entityId)
         {
             string sendkey = "ObserveCameraChange";
-            object data = entityId;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            this.SendMsgLabObjectInfo(sendkey, entityId);
         }
     }
 }

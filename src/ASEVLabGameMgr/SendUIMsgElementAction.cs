@@ -31,9 +31,8 @@ namespace ASEVLabGameMgr
             {
                 isTrue = state,
             };
-            ((LabObjectInfoData)boolData).id = entityId;
-            object data = boolData;
-            this.SendMsgLabObjectInfo(sendkey, data);
+            boolData.id = entityId;
+            this.SendMsgLabObjectInfo(sendkey, boolData);
         }
     }
 }
