@@ -349,7 +349,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnGetElementShowReadingItem(LuaFunction callback)
         {
-            OnGetElementBoolPara getElementSerialNumber = (string id) =>
+            OnGetElementBoolPara getElementShowReadingItem = (string id) =>
             {
                 if (callback != null)
                 {
@@ -362,7 +362,7 @@ namespace AgentSystemExtension
             };
 
             var vlabData = DependencyInjection.Container.Resolve<IVLabObjectData>();
-            vlabData.AddListenerOnGetElementShowReadingItem(getElementSerialNumber);
+            vlabData.AddListenerOnGetElementShowReadingItem(getElementShowReadingItem);
         }
 
         /// <summary>
@@ -437,7 +437,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnBreakLineLink(LuaFunction callback)
         {
-            Action<string> OnOperateElementAction = (string entityId) =>
+            Action<string> OnBreakLineLinkAction = (string entityId) =>
             {
                 if (callback != null)
                 {
@@ -446,7 +446,7 @@ namespace AgentSystemExtension
                 return;
             };
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
-            uiAction.AddListenerOnBreakLineLink(OnOperateElementAction);
+            uiAction.AddListenerOnBreakLineLink(OnBreakLineLinkAction);
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnBreakLineNodeLink(LuaFunction callback)
         {
-            Action<string, string> OnOperateElementAction = (string entityId, string nodeId) =>
+            Action<string, string> OnBreakLineNodeLinkAction = (string entityId, string nodeId) =>
             {
                 if (callback != null)
                 {
@@ -465,7 +465,7 @@ namespace AgentSystemExtension
                 return;
             };
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
-            uiAction.AddListenerOnBreakLineNodeLink(OnOperateElementAction);
+            uiAction.AddListenerOnBreakLineNodeLink(OnBreakLineNodeLinkAction);
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnBreakLeapLinkLineNode(LuaFunction callback)
         {
-            Action<string, string> OnOperateElementAction = (string postId, string entityId) =>
+            Action<string, string> OnBreakLeapLinkLineNodeAction = (string postId, string entityId) =>
             {
                 if (callback != null)
                 {
@@ -484,7 +484,7 @@ namespace AgentSystemExtension
                 return;
             };
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
-            uiAction.AddListenerOnBreakLeapLinkLineNode(OnOperateElementAction);
+            uiAction.AddListenerOnBreakLeapLinkLineNode(OnBreakLeapLinkLineNodeAction);
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnHighlightLine(LuaFunction callback)
         {
-            Action<string, bool> OnOperateElementAction = (string id, bool flag) =>
+            Action<string, bool> OnHighlightLineAction = (string id, bool flag) =>
             {
                 if (callback != null)
                 {
@@ -503,7 +503,7 @@ namespace AgentSystemExtension
                 return;
             };
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
-            uiAction.AddListenerOnHighlightLine(OnOperateElementAction);
+            uiAction.AddListenerOnHighlightLine(OnHighlightLineAction);
         }
 
 
@@ -514,7 +514,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnFixElement(LuaFunction callback)
         {
-            Action<string> OnOperateElementAction = (string entityId) =>
+            Action<string> OnFixElementAction = (string entityId) =>
             {
                 if (callback != null)
                 {
@@ -524,7 +524,7 @@ namespace AgentSystemExtension
             };
 
             var uiAction = DependencyInjection.Container.Resolve<IVLabUIAction>();
-            uiAction.AddListenerOnFixElement(OnOperateElementAction);
+            uiAction.AddListenerOnFixElement(OnFixElementAction);
         }
         /// <summary>
         /// 重置对象视角
@@ -787,7 +787,7 @@ namespace AgentSystemExtension
                 {
                     var resultData = callback.Call(Owner.insTable, entityId);
                     if (resultData == null || resultData.Length == 0) return 0;
-                    float result = (float)Convert.ToDouble(resultData[0]); ;
+                    float result = (float)Convert.ToDouble(resultData[0]);
                     return result;
                 }
                 return 0;
@@ -809,7 +809,7 @@ namespace AgentSystemExtension
                 {
                     var resultData = callback.Call(Owner.insTable, entityId);
                     if (resultData == null || resultData.Length == 0) return 0;
-                    float result = (float)Convert.ToDouble(resultData[0]); ;
+                    float result = (float)Convert.ToDouble(resultData[0]);
                     return result;
                 }
                 return 0;
@@ -888,15 +888,15 @@ namespace AgentSystemExtension
             {
                 if (callback != null)
                 {
-                    var scenface = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
-                    if (scenface != null)
+                    var sceneEntityMgr = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
+                    if (sceneEntityMgr != null)
                     {
-                        var goback = scenface.CreateByLabGuid(guid,id, type, jsonData);
+                        var createdGo = sceneEntityMgr.CreateByLabGuid(guid,id, type, jsonData);
                         if (jsonData != null)
                         {
-                            callback.Call(goback.GetGuid().ToString(), type.ToString(), jsonData.ToJson());
+                            callback.Call(createdGo.GetGuid(), type.ToString(), jsonData.ToJson());
                         }
-                        return goback.GetGuid();
+                        return createdGo.GetGuid();
                     }
                 }
                 return "";
@@ -913,24 +913,24 @@ namespace AgentSystemExtension
         public void AddListenerOnCreateLuaElementsByType(LuaFunction callback)
         {
             var vlab = DependencyInjection.Container.Resolve<VLabObjectMgr.IVLabObject>();
-            VLabObjectMgr.OnCreateLabObjectByType OnCreateLabObjectAction = (string guid, string id, int type, JsonData jsonData) =>
+            VLabObjectMgr.OnCreateLabObjectByType OnCreateLabObjectByTypeAction = (string guid, string id, int type, JsonData jsonData) =>
             {
                 if (callback != null)
                 {
-                    var scenface = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
-                    if (scenface != null)
+                    var sceneEntityMgr = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
+                    if (sceneEntityMgr != null)
                     {
-                        var goback = scenface.CreateByAgentType(guid, id, type, jsonData);
+                        var createdGo = sceneEntityMgr.CreateByAgentType(guid, id, type, jsonData);
                         if (jsonData != null)
                         {
-                            callback.Call(goback.GetGuid(), type.ToString(), jsonData.ToJson());
+                            callback.Call(createdGo.GetGuid(), type.ToString(), jsonData.ToJson());
                         }
-                        return goback.GetGuid();
+                        return createdGo.GetGuid();
                     }
                 }
                 return "";
             };
-            vlab.AddListenerOnCreateLabObjecByType(OnCreateLabObjectAction);
+            vlab.AddListenerOnCreateLabObjecByType(OnCreateLabObjectByTypeAction);
         }
 
         /// <summary>
@@ -942,8 +942,8 @@ namespace AgentSystemExtension
         {
             VLabObjectMgr.OnDestroyLabObject OnDestroyLabObjectAction = (string[] ids) =>
             {
-                var scenface = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
-                if (scenface != null)
+                var sceneEntityMgr = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
+                if (sceneEntityMgr != null)
                 {
                     string[] labelIds = null;
                     if (callback != null)
@@ -952,7 +952,7 @@ namespace AgentSystemExtension
                         LuaTable luaResult = resultData?.Length > 0 ? resultData[0] as LuaTable : null;
                         labelIds = LuaConvert.LuaTable2Array<string>(luaResult);
                     }
-                    return scenface.DestroryLabObject(labelIds);
+                    return sceneEntityMgr.DestroryLabObject(labelIds);
                 }
                 return null;
             };
@@ -964,19 +964,19 @@ namespace AgentSystemExtension
         [AgentAttriInFunction()]
         public void AddListenerOnDestroyAllLabObject(LuaFunction callback)
         {
-            VLabObjectMgr.OnDestroyAllLabObject OnDestroyLabObjectAction = () =>
+            VLabObjectMgr.OnDestroyAllLabObject OnDestroyAllLabObjectAction = () =>
             {
-                var scenface = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
-                if (scenface != null)
+                var sceneEntityMgr = DependencyInjection.Container.Resolve<IVLabSceneEntityMgr>();
+                if (sceneEntityMgr != null)
                 {
                     callback?.Call();
-                    return scenface.DestroryAllLabObject();
+                    return sceneEntityMgr.DestroryAllLabObject();
                 }
                 return null;
             };
 
             var vlab = DependencyInjection.Container.Resolve<VLabObjectMgr.IVLabObject>();
-            vlab.AddListenerOnDestroyAllLabObject(OnDestroyLabObjectAction);
+            vlab.AddListenerOnDestroyAllLabObject(OnDestroyAllLabObjectAction);
         }
         /// <summary>
         /// 销毁实验对象
@@ -1093,4 +1093,4 @@ namespace AgentSystemExtension
             }
         }
     }
-};
+}
