@@ -113,7 +113,7 @@ namespace AgentSystemExtension
         [AgentAttriInFunction(LuaAccess = LUAACCESSTYPE.FULLACCESS, FuncNetPro = FUNCNETPRO.SERVERCLIENT)]
         public void InitScenceModelByPath(string path)
         {
-            string dirPath = (Application.streamingAssetsPath) + "/" + path;
+            string dirPath = Application.streamingAssetsPath + "/" + path;
 
             if (string.IsNullOrEmpty(path))
             {
